@@ -1,0 +1,50 @@
+using OculusSharp.CAPI;
+
+namespace VVVV.Nodes
+{
+    class OVRDevice
+    {
+        private Hmd hmd;
+        private bool initialized;
+        private Posef trackerData;
+
+        public void init(){
+            
+            initialized = Hmd.Initialize();
+
+            if (Hmd.DetectHmd() > 0)
+            {
+                hmd = new Hmd(0);
+            }
+            else
+            {
+                hmd = new Hmd(HmdType.DK2);  // help in case of not plugged device!
+            }          
+
+            hmd.ConfigureTracking(TrackingCap.Orientation | TrackingCap.MagYawCorrection | TrackingCap.Position | TrackingCap.Idle, TrackingCap.Orientation);
+        }
+
+        public Quatf GetOculusTime(){
+
+            this.trackerData = hmd.GetEyePose(EyeType.left);
+            Quatf orientation = trackerData.Orientation;
+            return orientation;
+        }
+
+        public Vector3f getPos(){
+            this.trackerData = hmd.GetEyePose(EyeType.left);
+            Vector3f position = trackerData.Position;
+            return position;
+        }
+
+        public void clear(){
+            hmd.Dispose();
+            Hmd.Shutdown();
+        }
+
+        public override string ToString()
+        {
+            return hmd.ToString();
+        }
+    }
+}

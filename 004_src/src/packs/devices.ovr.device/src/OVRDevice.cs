@@ -1,0 +1,102 @@
+using System;
+using OculusSharp.CAPI;
+
+namespace VVVV.Nodes
+{
+	class OVRDevice
+	{
+		Hmd hmd;
+		HmdDesc hmdDesc;
+
+		float aspectRatio = 0.0f;
+		float verticalFOV = 0.0f;
+
+		bool initialized;
+
+		private Posef trackerData;
+		
+		public void init()
+		{
+			initialized = Hmd.Initialize();
+
+			if (Hmd.DetectHmd() > 0)
+			{
+				this.hmd = new Hmd(0);
+			}
+			else
+			{
+				// If no Rift is plugged in, we create a simulated one for debugging.
+                this.hmd = new Hmd(HmdType.DK2);
+			}
+
+			this.hmd.ConfigureTracking(TrackingCap.Orientation | TrackingCap.MagYawCorrection | TrackingCap.Position | TrackingCap.Idle, TrackingCap.Orientation);
+
+			DistortionMesh mesh = new DistortionMesh();
+
+			this.hmdDesc = this.hmd.GetDesc();
+			var fov = this.hmdDesc.DefaultEyeFov1;
+			var left = fov.LeftTan;
+			var right = fov.RightTan;
+			var up = fov.UpTan;
+			var down = fov.DownTan;
+			var horizontalFOV = Math.Max(left, right);
+			var verticalFOV = Math.Max(up, down);
+			this.verticalFOV = (float) ( 1.000000 * Math.Atan(verticalFOV));
+			if (verticalFOV != 0.0)
+				this.aspectRatio = horizontalFOV / verticalFOV;
+		}
+
+		public void update()
+		{
+			this.trackerData = this.hmd.GetEyePose(EyeType.Left);
+		}
+
+		public Quatf GetOrientation()
+		{
+			Quatf o = this.trackerData.Orientation;
+			return o;
+		}
+
+		public Vector3f getPos()
+		{
+			Vector3f p = this.trackerData.Position;
+			return p;
+		}
+
+		public float getPupillaryDistance()
+		{
+			return hmd.GetRenderDesc(EyeType.Left, hmdDesc.DefaultEyeFov1).ViewAdjust.x;
+		}
+
+		public void clear()
+		{
+			this.hmd.Dispose();
+			Hmd.Shutdown();
+		}
+
+		public override string ToString()
+		{
+			return hmd.ToString();
+		}
+
+		public float getAspectRatio()
+		{
+			return this.aspectRatio;
+		}
+
+		public float getVerticalFOV()
+		{
+			return this.verticalFOV;
+		}
+
+	    public bool IsHMDPresent()
+	    {
+	        return (Hmd.DetectHmd() > 0);
+	    }
+
+	    public string getLastError()
+	    {
+	        return this.hmd.GetLastError();
+	    }
+	}
+}
