@@ -102,23 +102,23 @@ namespace VVVV.Nodes
             }
             else
             {
-                hmd = new Hmd(HmdType.HMD_DK2);
+                hmd = new Hmd(HmdType.Hmd_DK2);
             }
 
             //Configure Tracking
-            hmd.ConfigureTracking( (TrackingCap.ORIENTATION | TrackingCap.MAG_YAW_CORRECTION | TrackingCap.POSITION | TrackingCap.IDLE), TrackingCap.ORIENTATION );
+            hmd.ConfigureTracking( (TrackingCap.TrackingCap_Orientation | TrackingCap.TrackingCap_MagYawCorrection | TrackingCap.TrackingCap_Position | TrackingCap.TrackingCap_Idle), TrackingCap.TrackingCap_Orientation );
         }
 
         public Quatf GetOculusTime()
         {
-            trackerData = hmd.GetEyePose(EyeType.Left);
+            trackerData = hmd.GetEyePose(EyeType.Eye_Left);
             Quatf orientation = trackerData.Orientation;
             return orientation;
         }
 
         public Vector3f getPos()
         {
-            trackerData = hmd.GetEyePose(EyeType.Left);
+            trackerData = hmd.GetEyePose(EyeType.Eye_Left);
             Vector3f position = trackerData.Position;
 
             return position;

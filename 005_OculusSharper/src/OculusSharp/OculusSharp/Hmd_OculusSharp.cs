@@ -171,6 +171,30 @@ namespace OculusSharp.CAPI
 			return (Module1.ovrHmd_ConfigureTracking(deviceHandle, (UInt32)supportedTrackingCaps, (UInt32)requiredTrackingCaps) != 0);
 		}
 
+		/// <summary>
+		/// Returns the predicted head pose to use when rendering the specified eye.
+		/// ovrHmd_GetEyePose
+		/// </summary>
+		/// <param name="eye"></param>
+		/// <returns></returns>
+		public unsafe Posef GetEyePose(EyeType eye)
+		{
+			return Module1.ovrHmd_GetEyePose(deviceHandle, eye);
+		}
+
+		/// <summary>
+		/// Computes the distortion viewport, view adjust and other rendering parameters
+		/// of the specified eye for the given field of view.
+		/// ovrHmd_GetRenderDesc
+		/// </summary>
+		/// <param name="eyeType"></param>
+		/// <param name="fov"></param>
+		/// <returns></returns>
+		public unsafe EyeRenderDesc GetRenderDesc(EyeType eyeType, FovPort fov)
+		{
+			return Module1.ovrHmd_GetRenderDesc(deviceHandle, eyeType, fov);
+		}
+
 		public unsafe void RecenterPose()
 		{
 			Module1.ovrHmd_RecenterPose(deviceHandle);

@@ -28,10 +28,10 @@ namespace VVVV.Nodes
 				hmd = new Hmd(0);
 			}
 			else {
-				hmd = new Hmd(HmdType.DK2);
+				hmd = new Hmd(HmdType.Hmd_DK2);
 			}
 			
-			hmd.ConfigureTracking(TrackingCap.Orientation | TrackingCap.MagYawCorrection | TrackingCap.Position | TrackingCap.Idle, TrackingCap.Orientation);
+			hmd.ConfigureTracking(TrackingCap.TrackingCap_Orientation | TrackingCap.TrackingCap_MagYawCorrection | TrackingCap.TrackingCap_Position | TrackingCap.TrackingCap_Idle, TrackingCap.TrackingCap_Orientation);
 			
 			//get HMD distortion mesh 
 			DistortionMesh distMesh = new DistortionMesh();
@@ -59,7 +59,7 @@ namespace VVVV.Nodes
 		/// </summary>
 		public void update()
 		{
-			trackerData = hmd.GetEyePose(EyeType.Left);
+			trackerData = hmd.GetEyePose(EyeType.Eye_Left);
 		}
 
 		/// <summary>
@@ -82,7 +82,7 @@ namespace VVVV.Nodes
 		//get pupillary distance
 		public float getPupillaryDistance()
 		{
-			EyeRenderDesc eyeRenderDesc = hmd.GetRenderDesc(EyeType.Left, hmdDesc.DefaultEyeFov1);
+			EyeRenderDesc eyeRenderDesc = hmd.GetRenderDesc(EyeType.Eye_Left, hmdDesc.DefaultEyeFov1);
 			float pupillaryDistance = eyeRenderDesc.ViewAdjust.x;
 			return pupillaryDistance;
 		}

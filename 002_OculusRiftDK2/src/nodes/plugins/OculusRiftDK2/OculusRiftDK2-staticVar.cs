@@ -18,21 +18,21 @@ namespace VVVV.Nodes
             }
             else
             {
-                hmd = new Hmd(HmdType.DK2);  // help in case of not plugged device!
+                hmd = new Hmd(HmdType.Hmd_DK2);  // help in case of not plugged device!
             }          
 
-            hmd.ConfigureTracking(TrackingCap.Orientation | TrackingCap.MagYawCorrection | TrackingCap.Position | TrackingCap.Idle, TrackingCap.Orientation);
+            hmd.ConfigureTracking(TrackingCap.TrackingCap_Orientation | TrackingCap.TrackingCap_MagYawCorrection | TrackingCap.TrackingCap_Position | TrackingCap.TrackingCap_Idle, TrackingCap.TrackingCap_Orientation);
         }
 
         public Quatf GetOculusTime(){
 
-            this.trackerData = hmd.GetEyePose(EyeType.left);
+            this.trackerData = hmd.GetEyePose(EyeType.Eye_Left);
             Quatf orientation = trackerData.Orientation;
             return orientation;
         }
 
         public Vector3f getPos(){
-            this.trackerData = hmd.GetEyePose(EyeType.left);
+            this.trackerData = hmd.GetEyePose(EyeType.Eye_Left);
             Vector3f position = trackerData.Position;
             return position;
         }

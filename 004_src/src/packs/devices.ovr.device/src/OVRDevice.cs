@@ -26,10 +26,10 @@ namespace VVVV.Nodes
 			else
 			{
 				// If no Rift is plugged in, we create a simulated one for debugging.
-                this.hmd = new Hmd(HmdType.DK2);
+                this.hmd = new Hmd(HmdType.Hmd_DK2);
 			}
 
-			this.hmd.ConfigureTracking(TrackingCap.Orientation | TrackingCap.MagYawCorrection | TrackingCap.Position | TrackingCap.Idle, TrackingCap.Orientation);
+			this.hmd.ConfigureTracking(TrackingCap.TrackingCap_Orientation | TrackingCap.TrackingCap_MagYawCorrection | TrackingCap.TrackingCap_Position | TrackingCap.TrackingCap_Idle, TrackingCap.TrackingCap_Orientation);
 
 			DistortionMesh mesh = new DistortionMesh();
 
@@ -48,7 +48,7 @@ namespace VVVV.Nodes
 
 		public void update()
 		{
-			this.trackerData = this.hmd.GetEyePose(EyeType.Left);
+			this.trackerData = this.hmd.GetEyePose(EyeType.Eye_Left);
 		}
 
 		public Quatf GetOrientation()
@@ -65,7 +65,7 @@ namespace VVVV.Nodes
 
 		public float getPupillaryDistance()
 		{
-			return hmd.GetRenderDesc(EyeType.Left, hmdDesc.DefaultEyeFov1).ViewAdjust.x;
+			return hmd.GetRenderDesc(EyeType.Eye_Left, hmdDesc.DefaultEyeFov1).ViewAdjust.x;
 		}
 
 		public void clear()
