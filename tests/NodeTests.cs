@@ -44,6 +44,16 @@ namespace Tests
 			Assert.Equal("(0.2, 0, 0, 0.9798)", node.Output("Orientation"));
 			Assert.Equal("(0, 1.5, 0)", node.Output("Position"));
 			Assert.Equal("\"\"", node.Output("Debug"));
+
+			// Disabled, the node closes the device and stops following the head; enabled again, it reopens it.
+			node.Set("Enabled=0");
+			Environment.SetEnvironmentVariable("OVR_POSE", null);
+			node.Evaluate();
+			Assert.Equal("(0.2, 0, 0, 0.9798)", node.Output("Orientation"));
+			node.Set("Enabled=1");
+			node.Evaluate();
+			Assert.Equal("(0, 0, 0, 1)", node.Output("Orientation"));
+			Assert.Equal(2, log.ToString().Split("initialized").Length - 1);
 		}
 
 		[Theory]

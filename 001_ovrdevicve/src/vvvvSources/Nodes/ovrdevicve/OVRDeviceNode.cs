@@ -62,6 +62,11 @@ namespace VVVV.Nodes
                 {
                     InitializeDevice();
                 }
+                else if (device != null)
+                {
+                    device.clear();
+                    device = null;
+                }
             }
 
 			if (device != null)
