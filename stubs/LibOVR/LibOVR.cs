@@ -51,7 +51,7 @@ internal static unsafe class Module1
 
 	static void SetError(ref sbyte* error, string text)
 	{
-		zv(error);
+		free(error);
 		error = NewString(text);
 	}
 
@@ -117,8 +117,8 @@ internal static unsafe class Module1
 	{
 		if (hmd != null)
 		{
-			zv(hmd->LastError);
-			zv(hmd);
+			free(hmd->LastError);
+			free(hmd);
 		}
 	}
 
@@ -247,7 +247,7 @@ internal static unsafe class Module1
 	/// <summary>
 	/// Frees native memory; null is a no-op.
 	/// </summary>
-	internal static void zv(void* memory)
+	internal static void free(void* memory)
 	{
 		Marshal.FreeHGlobal((IntPtr)memory);
 	}

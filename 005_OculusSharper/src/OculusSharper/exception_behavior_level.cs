@@ -13,14 +13,14 @@ namespace msclr.interop
 
 		private unsafe void free_memory()
 		{
-			Module1.zv((void*)_ptr);
+			Module1.free(_ptr);
 		}
 
 		protected virtual unsafe void Dispose(bool disposing)
 		{
 			if (disposing)
 			{
-				Module1.zv((void*)_ptr);
+				Module1.free(_ptr);
 			}
 			else
 			{
