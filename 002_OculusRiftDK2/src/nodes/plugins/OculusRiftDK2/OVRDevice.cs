@@ -1,109 +1,50 @@
-using System;
-using System.ComponentModel.Composition;
-using VVVV.PluginInterfaces.V1;
-using VVVV.PluginInterfaces.V2;
-using VVVV.Utils.VColor;
-using VVVV.Utils.VMath;
-using VVVV.Utils.VGizmo;
-using VVVV.Utils.VImage;
-
-//VVVV.Core
-using VVVV.Core.Logging;
 using OculusSharp.CAPI;
 
 namespace VVVV.Nodes
 {
-    #region PluginInfo
-    [PluginInfo(Name = "OVRDevice",
-                Category = "Value",
-                Version = "1",
-                Help = "Basic template with one value in/out",
-                Tags = "")]
-    #endregion PluginInfo
-    public class template : IPluginEvaluate
+    class OVRDevice
     {
-        [Input("N-Input", DefaultValue = 1)]
-        public ISpread<double> FInput;
+        private Hmd hmd;
+        private bool initialized;
+        private Posef trackerData;
 
-        [Output("N-Orientation")]
-        private ISpread<Vector4D> vector;
+        public void init(){
+            
+            initialized = Hmd.Initialize();
 
-        [Output("N-Position")]
-        private ISpread<Vector3D> position;
-
-        [Input("N-Init", IsBang = true, IsSingle = true)]
-        private IDiffSpread<bool> FTriggerInit;
-        
-        [Input("N-GetTimeTrigger", IsBang = true, IsSingle = true)]
-        private IDiffSpread<bool> FGetTimeTrigger;
-        
-        [Input("Enabled")]
-        private IDiffSpread<bool> FEnabled;
-        
-        // Output pins
-        [Output("Output")]
-        private ISpread<Vector4D> FOutput;
-        
-        [Output("Working")]
-        private ISpread<bool> FWorking;
-        
-        [Output("InterpupillaryDistance")]
-        private ISpread<float> FInterpupillaryDistance;
-        
-        [Output("LensOffset")]
-        private ISpread<Vector2D> FLensOffset;
-        
-        [Output("VerticalFOV")]
-        private ISpread<float> FVerticalFOV;
-        
-        [Output("AspectRatio")]
-        private ISpread<float> FAspectRatio;
-        
-        [Output("DistK")]
-        private ISpread<Vector4D> FDistK;
-        
-        [Output("DistortionScale")]
-        private ISpread<float> FDistortionScale;
-        
-        [Output("Debug")]
-        private ISpread<string> FDebug;
-
-        // Import host
-        [Import()]
-        public ILogger FLogger;
-
-        // Data
-        OVRDevice device;
-
-        //called when data for any output pin is requested
-        public void Evaluate(int SpreadMax)
-        {
-            if (FTriggerInit.IsChanged)
-                if (FTriggerInit[0])
-                    InitializeDevice();
-
-            if (FGetTimeTrigger.IsChanged)
-                if (FGetTimeTrigger[0] && device != null)
-                    FLogger.Log(LogType.Debug, "" + device.GetOculusTime());
-
-            if (device != null)
+            if (Hmd.DetectHmd() > 0)
             {
-                Quatf rotationQuat = this.device.GetOculusTime();
-                this.vector.SliceCount = 1;
-                this.vector[0] = new Vector4D(rotationQuat.x, rotationQuat.y, rotationQuat.z, rotationQuat.w);
-
-                Vector3f posVec = this.device.getPos();
-                position.SliceCount = 1;
-                position[0] = new Vector3D(posVec.x, posVec.y, posVec.z);
+                hmd = new Hmd(0);
             }
+            else
+            {
+                hmd = new Hmd(HmdType.Hmd_DK2);  // help in case of not plugged device!
+            }          
+
+            hmd.ConfigureTracking(TrackingCap.TrackingCap_Orientation | TrackingCap.TrackingCap_MagYawCorrection | TrackingCap.TrackingCap_Position | TrackingCap.TrackingCap_Idle, TrackingCap.TrackingCap_Orientation);
         }
 
-        public void InitializeDevice()
+        public Quatf GetOculusTime(){
+
+            this.trackerData = hmd.GetEyePose(EyeType.Eye_Left);
+            Quatf orientation = trackerData.Orientation;
+            return orientation;
+        }
+
+        public Vector3f getPos(){
+            this.trackerData = hmd.GetEyePose(EyeType.Eye_Left);
+            Vector3f position = trackerData.Position;
+            return position;
+        }
+
+        public void clear(){
+            hmd.Dispose();
+            Hmd.Shutdown();
+        }
+
+        public override string ToString()
         {
-            device = new OVRDevice();
-            device.init();
-            FLogger.Log(LogType.Debug, "Device:  " + device.ToString() + "  initialized");
+            return hmd.ToString();
         }
-
     }
 }
