@@ -74,8 +74,7 @@ namespace CrtImplementationDetails
 				}
 				finally
 				{
-					IDisposable disposable;
-					disposable = (enumerator as IDisposable);
+					IDisposable disposable = enumerator as IDisposable;
 					if (disposable != null)
 					{
 						disposable.Dispose();

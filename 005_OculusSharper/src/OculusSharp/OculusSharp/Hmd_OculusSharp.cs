@@ -33,20 +33,18 @@ namespace OculusSharp.CAPI
 
 		unsafe void DestroyDevice()
 		{
-			ovrHmdDesc_* handle = deviceHandle;
-			if (handle != null)
+			if (deviceHandle != null)
 			{
-				Module1.ovrHmd_Destroy(handle);
+				Module1.ovrHmd_Destroy(deviceHandle);
 			}
 			deviceHandle = null;
 		}
 
 		unsafe void FinalizeDevice()
 		{
-			ovrHmdDesc_* handle = deviceHandle;
-			if (handle != null)
+			if (deviceHandle != null)
 			{
-				Module1.ovrHmd_Destroy(handle);
+				Module1.ovrHmd_Destroy(deviceHandle);
 			}
 			deviceHandle = null;
 		}
