@@ -67,24 +67,20 @@ namespace VVVV.Nodes
 		/// </summary>
 		public Quatf GetOrientation()
 		{
-			Quatf quat = trackerData.Orientation;
-			return quat;
+			return trackerData.Orientation;
 		}
 		/// <summary>
 		/// position vector
 		/// </summary>
 		public Vector3f getPos()
 		{
-			Vector3f vector = trackerData.Position;
-			return vector;
+			return trackerData.Position;
 		}
 
 		//get pupillary distance
 		public float getPupillaryDistance()
 		{
-			EyeRenderDesc eyeRenderDesc = hmd.GetRenderDesc(EyeType.Eye_Left, hmdDesc.DefaultEyeFov1);
-			float pupillaryDistance = eyeRenderDesc.ViewAdjust.x;
-			return pupillaryDistance;
+			return hmd.GetRenderDesc(EyeType.Eye_Left, hmdDesc.DefaultEyeFov1).ViewAdjust.x;
 		}
 
 	

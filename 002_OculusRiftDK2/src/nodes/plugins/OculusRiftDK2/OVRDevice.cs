@@ -27,14 +27,12 @@ namespace VVVV.Nodes
         public Quatf GetOculusTime(){
 
             this.trackerData = hmd.GetEyePose(EyeType.Eye_Left);
-            Quatf orientation = trackerData.Orientation;
-            return orientation;
+            return trackerData.Orientation;
         }
 
         public Vector3f getPos(){
             this.trackerData = hmd.GetEyePose(EyeType.Eye_Left);
-            Vector3f position = trackerData.Position;
-            return position;
+            return trackerData.Position;
         }
 
         public void clear(){

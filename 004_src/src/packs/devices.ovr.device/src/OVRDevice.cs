@@ -35,15 +35,11 @@ namespace VVVV.Nodes
 
 			this.hmdDesc = this.hmd.GetDesc();
 			var fov = this.hmdDesc.DefaultEyeFov1;
-			var left = fov.LeftTan;
-			var right = fov.RightTan;
-			var up = fov.UpTan;
-			var down = fov.DownTan;
-			var horizontalFOV = Math.Max(left, right);
-			var verticalFOV = Math.Max(up, down);
-			this.verticalFOV = (float) ( 1.000000 * Math.Atan(verticalFOV));
-			if (verticalFOV != 0.0)
-				this.aspectRatio = horizontalFOV / verticalFOV;
+			var horizontalTangent = Math.Max(fov.LeftTan, fov.RightTan);
+			var verticalTangent = Math.Max(fov.UpTan, fov.DownTan);
+			this.verticalFOV = (float)Math.Atan(verticalTangent);
+			if (verticalTangent != 0.0)
+				this.aspectRatio = horizontalTangent / verticalTangent;
 		}
 
 		public void update()
@@ -53,14 +49,12 @@ namespace VVVV.Nodes
 
 		public Quatf GetOrientation()
 		{
-			Quatf o = this.trackerData.Orientation;
-			return o;
+			return this.trackerData.Orientation;
 		}
 
 		public Vector3f getPos()
 		{
-			Vector3f p = this.trackerData.Position;
-			return p;
+			return this.trackerData.Position;
 		}
 
 		public float getPupillaryDistance()
