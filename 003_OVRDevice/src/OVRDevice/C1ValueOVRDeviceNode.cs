@@ -57,12 +57,12 @@ namespace VVVV.Nodes
 
             if(FGetTimeTrigger.IsChanged && FGetTimeTrigger[0] && device != null)
             {
-                FLogger.Log(LogType.Debug, device.GetOculusTime() + "");
+                FLogger.Log(LogType.Debug, device.GetOrientation() + "");
             }
 
             if(device != null)
             {
-                Quatf quat = device.GetOculusTime();
+                Quatf quat = device.GetOrientation();
 
                 vector.SliceCount = 1;
                 vector[0] = new Vector4D(quat.x, quat.y, quat.z,quat.w);
@@ -109,7 +109,7 @@ namespace VVVV.Nodes
             hmd.ConfigureTracking( (TrackingCap.TrackingCap_Orientation | TrackingCap.TrackingCap_MagYawCorrection | TrackingCap.TrackingCap_Position | TrackingCap.TrackingCap_Idle), TrackingCap.TrackingCap_Orientation );
         }
 
-        public Quatf GetOculusTime()
+        public Quatf GetOrientation()
         {
             trackerData = hmd.GetEyePose(EyeType.Eye_Left);
             return trackerData.Orientation;

@@ -24,7 +24,7 @@ namespace VVVV.Nodes
             hmd.ConfigureTracking(TrackingCap.TrackingCap_Orientation | TrackingCap.TrackingCap_MagYawCorrection | TrackingCap.TrackingCap_Position | TrackingCap.TrackingCap_Idle, TrackingCap.TrackingCap_Orientation);
         }
 
-        public Quatf GetOculusTime(){
+        public Quatf GetOrientation(){
 
             this.trackerData = hmd.GetEyePose(EyeType.Eye_Left);
             return trackerData.Orientation;

@@ -84,11 +84,11 @@ namespace VVVV.Nodes
 
             if (FGetTimeTrigger.IsChanged)
                 if (FGetTimeTrigger[0] && device != null)
-                    FLogger.Log(LogType.Debug, "" + device.GetOculusTime());
+                    FLogger.Log(LogType.Debug, "" + device.GetOrientation());
 
             if (device != null)
             {
-                Quatf rotationQuat = this.device.GetOculusTime();
+                Quatf rotationQuat = this.device.GetOrientation();
                 this.vector.SliceCount = 1;
                 this.vector[0] = new Vector4D(rotationQuat.x, rotationQuat.y, rotationQuat.z, rotationQuat.w);
 
